@@ -122,7 +122,7 @@ public class AiCarControllerBangerLessParameters : MonoBehaviour
 		
        if (mphText != null)
 		{
-         mphText.text = verticalInput.ToString("F0") + " MPH";
+         mphText.text = speed.ToString("F0") + " MPH";
 		} 
 
 // if the vehicle is not navigating then disable the ability to lap track and simulate movement to turn off

@@ -111,6 +111,7 @@ p1position.enabled = false;
 if (!racefinished) {
 	positionP1 = 0;
 			}
+else StartCoroutine(endofrace());
 
 
 
