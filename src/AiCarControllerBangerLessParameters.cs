@@ -194,9 +194,8 @@ public class AiCarControllerBangerLessParameters : MonoBehaviour
 		// Determine the speed of the car
         frontLeftWheel.motorTorque = engineTorque * verticalInput*10;
         frontRightWheel.motorTorque = engineTorque * verticalInput*10;
-		// This replaces the mph value from Update with signed forward speed in m/s, so speed is in
-		// different units depending on which callback ran last.
-		speed = Vector3.Dot(GetComponent<Rigidbody>().velocity, transform.forward);
+		// Signed forward speed, in mph as in Update.
+		speed = Vector3.Dot(GetComponent<Rigidbody>().velocity, transform.forward)*2.237f;
 
 		
 		// Calculate current speed in relation to the forward direction of the car

@@ -502,15 +502,15 @@ public class AiCarControllerBangertest : MonoBehaviour
 		// to the direction the car needs to head in on the X ans Z axis.
 			NavigateTowardsWaypoint();
 			}
-			// speed here may still hold the signed m/s value from FixedUpdate, so reversing also
-			// counts as stuck.
+			// speed here holds the signed value from FixedUpdate, so reversing also counts as stuck.
 			if (speed < 3f) {
 				stucktime += Time.deltaTime;
 			} else {
 				stucktime = 0f;
 			}
 		
-		if (!finished) {
+		// A reversing car is not navigating, so no second reverse starts while one runs.
+		if (!finished && Navigate) {
 			// && binds tighter than ||: the 0.75 s rule applies after 20 s when not in survive
 			// mode, and the random threshold applies after 5 s in survive mode.
 			if (stucktime > 0.75f && Time.timeSinceLevelLoad>20 && survivebool == false || stucktime > randomtime && Time.timeSinceLevelLoad > 5 && survivebool) {
@@ -593,7 +593,7 @@ public class AiCarControllerBangertest : MonoBehaviour
 		// Determine the speed of the car
 		frontLeftWheel.motorTorque = engineTorque * verticalInput*10;
         frontRightWheel.motorTorque = engineTorque * verticalInput*10;
-		speed = Vector3.Dot(GetComponent<Rigidbody>().velocity, transform.forward);
+		speed = Vector3.Dot(GetComponent<Rigidbody>().velocity, transform.forward)*2.237f;
 
 		// Calculate current speed in relation to the forward direction of the car
 		

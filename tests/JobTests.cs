@@ -108,10 +108,14 @@ public class JobTests
 		ai.mphText = new GameObject("speed").AddComponent<Text>();
 		Frames(3, 0.02f);
 		Assert.True(ai.horizontalInput < 0 && ai.maxsteer2);
-		Assert.Equal(40 * ai.horizontalInput, ai.frontLeftWheel.steerAngle);
+		Assert.Equal(20 * ai.horizontalInput, ai.frontLeftWheel.steerAngle);
 		Assert.Equal(1500, ai.frontRightWheel.motorTorque);
 		Assert.Equal("30", ai.mphText.text);
 		Assert.Equal(-3 * 13.5f * 13.5f, ai.GetComponent<Rigidbody>().GetAccumulatedForce().y, 2);
+		// Below 20 mph the car gets more steering lock.
+		Drive(race.cars[0], 8);
+		Frames(2, 0.02f);
+		Assert.Equal(40 * ai.horizontalInput, ai.frontLeftWheel.steerAngle);
 	}
 
 	// Zone, speed -> front wheel torque and drag inside it; leaving any zone resets them.
@@ -204,6 +208,13 @@ public class JobTests
 		Assert.Equal(-4, ai.verticalInput);
 		Assert.False(ai.GetComponent<WaypointProgressTrackerBanger0712>().enabled);
 
+		// Still stuck, it navigates again after 0.75 s and reverses again once stuck as long again.
+		float reversed = Time.timeSinceLevelLoad;
+		do PlayerLoop.RunFrame(0.25f); while (ai.Reverseie);
+		while (!ai.Reverseie && Time.timeSinceLevelLoad < 40) PlayerLoop.RunFrame(0.25f);
+		float stuck = survive ? ai.randomtime : 0.75f;
+		Assert.InRange(Time.timeSinceLevelLoad - reversed, 0.75f + stuck, 1f + stuck);
+
 		Drive(race.cars[0], 10);
 		Frames(4, 0.25f);
 		Assert.True(ai.Navigate && !ai.Reverseie);
@@ -234,9 +245,9 @@ public class JobTests
 
 	// Following in, speed -> still braking, rear wheel torque
 	[Theory]
-	[InlineData(false, 40, true, -300)]
-	[InlineData(false, 20, false, -300)]
-	[InlineData(true, 40, true, 150)]
+	[InlineData(false, 20, true, -300)]
+	[InlineData(false, 10, false, -300)]
+	[InlineData(true, 20, true, 150)]
 	public void SimplerCarBrakesInZonesAgainstCornerspeed(bool followIn, float speed, bool braking, float rearTorque)
 	{
 		Simple.push = 0.5f;
