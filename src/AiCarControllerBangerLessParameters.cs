@@ -185,7 +185,6 @@ public class AiCarControllerBangerLessParameters : MonoBehaviour
 	else
 		
 		{
-		verticalInput=verticalInput;
 					frontRightWheel.motorTorque = 0f;
 					frontLeftWheel.motorTorque = 0;
 					rearLeftWheel.motorTorque = 0;
@@ -263,7 +262,6 @@ public class AiCarControllerBangerLessParameters : MonoBehaviour
 		else 
 		{
 			downForce = 2;
-			verticalInput=verticalInput;
 			maxsteer1 = false;
 		}
 		
@@ -279,7 +277,6 @@ public class AiCarControllerBangerLessParameters : MonoBehaviour
 		else
 	    {
 			downForce = 2;
-			verticalInput=verticalInput;
 			maxsteer2 = false;
 		}
 		
@@ -328,7 +325,6 @@ void OnTriggerExit(Collider other)
 		Brake = false;
 		FollowIn = false;
 		this.GetComponent<Rigidbody> ().drag = 0.01f;
-		verticalInput = verticalInput;
 		engineTorque = originalpower;
 }
 

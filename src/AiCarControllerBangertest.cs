@@ -174,7 +174,6 @@ public class AiCarControllerBangertest : MonoBehaviour
 		// 45 only the 90% tier applies: 30 becomes 27.
 		if(morethan10races == true && RWP > 50 && worldfinal == false)
 		{
-		cornerspeed = cornerspeed;
 		morethan10races = false;
 		}
 		
@@ -684,7 +683,6 @@ void OnTriggerExit(Collider other)
 		Brake = false;
 		FollowIn = false;
 		this.GetComponent<Rigidbody> ().drag = 0.05f;
-		verticalInput = verticalInput;
 		engineTorque = originalpower;
 
 }
