@@ -139,7 +139,7 @@ public class AiCarControllerBangerLessParameters : MonoBehaviour
 			if(speed > 5)
 			{
 				engineTorque = 0;
-				verticalInput = -0;
+				verticalInput = 0;
 					frontRightWheel.motorTorque = 0f;
 					frontLeftWheel.motorTorque = 0;
 					rearRightWheel.motorTorque = 0;

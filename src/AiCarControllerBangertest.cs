@@ -125,7 +125,7 @@ public class AiCarControllerBangertest : MonoBehaviour
 		// this is to find the badge for top mecha controller. using keys! very cool
 		wf = PlayerPrefs.GetInt("wf", 0);
 		
-		topdogstarted = PlayerPrefs.GetInt("tds", 0);
+		topdogstarted = PlayerPrefs.GetInt(tdsKey, 0);
 		
 		//this reads the races won and the races started
 		raceswon = PlayerPrefs.GetInt("rw", 0);
