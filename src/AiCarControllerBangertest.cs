@@ -639,8 +639,8 @@ public class AiCarControllerBangertest : MonoBehaviour
 		//if horizontal input is positive steer right
 		if(horizontalInput > 0 )
 		{
-			// Unlike the first file, these flags record only which side the waypoint is on, not
-			// how hard the car is turning.
+			// Unlike AiCarControllerBangerLessParameters, these flags record only which side the
+			// waypoint is on, not how hard the car is turning.
 			maxsteer1 = true;
 			maxsteer2 = false;
 		}

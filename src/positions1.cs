@@ -201,34 +201,34 @@ if (letdadwin) {
 //sorts out position for final standing
 if (collider.tag == "Player" && playerlap > 0 && !racefinished) {
 
-List <CarInfo> listOfStuff = new List <CarInfo> ();
-listOfStuff.Add(new CarInfo(playerlap, player));
-listOfStuff.Add(new CarInfo(car1lap,car1));
-listOfStuff.Add(new CarInfo(car2lap,car2));
-listOfStuff.Add(new CarInfo(car3lap,car3));
-listOfStuff.Add(new CarInfo(car4lap,car4));
-listOfStuff.Add(new CarInfo(car5lap,car5));
-listOfStuff.Add(new CarInfo(car6lap,car6));
-listOfStuff.Add(new CarInfo(car7lap,car7));
-listOfStuff.Add(new CarInfo(car8lap,car8));
-listOfStuff.Add(new CarInfo(car9lap,car9));
-listOfStuff.Add(new CarInfo(car10lap,car10));
-listOfStuff.Add(new CarInfo(car11lap,car11));
-listOfStuff.Add(new CarInfo(car12lap,car12));
-listOfStuff.Add(new CarInfo(car13lap,car13));
-listOfStuff.Add(new CarInfo(car14lap,car14));
-listOfStuff.Add(new CarInfo(car15lap,car15));
+List <CarInfo> cars = new List <CarInfo> ();
+cars.Add(new CarInfo(playerlap, player));
+cars.Add(new CarInfo(car1lap,car1));
+cars.Add(new CarInfo(car2lap,car2));
+cars.Add(new CarInfo(car3lap,car3));
+cars.Add(new CarInfo(car4lap,car4));
+cars.Add(new CarInfo(car5lap,car5));
+cars.Add(new CarInfo(car6lap,car6));
+cars.Add(new CarInfo(car7lap,car7));
+cars.Add(new CarInfo(car8lap,car8));
+cars.Add(new CarInfo(car9lap,car9));
+cars.Add(new CarInfo(car10lap,car10));
+cars.Add(new CarInfo(car11lap,car11));
+cars.Add(new CarInfo(car12lap,car12));
+cars.Add(new CarInfo(car13lap,car13));
+cars.Add(new CarInfo(car14lap,car14));
+cars.Add(new CarInfo(car15lap,car15));
 
 	// OrderBy is a stable sort; the order of the Add calls above decides how ties are placed.
-	listOfStuff = listOfStuff.OrderBy(x => x.lap).ToList();
+	cars = cars.OrderBy(x => x.lap).ToList();
 			
 // Ascending sort puts the highest lap last, so the count starts at the worst place and drops by
 // one per car ahead. Example: 16 cars, player third from the end of the list gives place 3. Ties
 // keep insertion order, and the player is added first, so at an equal lap the player ranks behind
 // every tied car.
-positionP1 = listOfStuff.Count;
+positionP1 = cars.Count;
 
-				foreach (var item in listOfStuff) {
+				foreach (var item in cars) {
 					if (item.Car == player) {
 						p1position.text = positionP1 + "";
 						StartCoroutine(resetback());
