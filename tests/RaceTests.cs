@@ -5,11 +5,11 @@ using UnityEngine.UI;
 using Xunit;
 
 // Each test builds the example's race scene, runs its frames and sends its contacts as the engine would.
-public class JobTests
+public class RaceTests
 {
 	Race race;
 
-	public JobTests()
+	public RaceTests()
 	{
 		PlayerPrefs.DeleteAll();
 		race = new Race(3);
@@ -40,7 +40,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J1_AiCarIsSetUpFromTheSavedCareer()
+	public void AiCarIsSetUpFromTheSavedCareer()
 	{
 		PlayerPrefs.SetInt("rw", 3);
 		PlayerPrefs.SetInt("rs", 7);
@@ -89,7 +89,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_WorldChampAddsOneTopDogBadgeAfter10AndAHalfSeconds()
+	public void WorldChampAddsOneTopDogBadgeAfter10AndAHalfSeconds()
 	{
 		PlayerPrefs.SetInt("rw", 6);
 		PlayerPrefs.SetInt("rs", 10);
@@ -102,7 +102,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_AiCarSteersToItsWaypointAtFullThrottle()
+	public void AiCarSteersToItsWaypointAtFullThrottle()
 	{
 		AiCarControllerBangertest ai = Ai(1);
 		ai.mphText = new GameObject("speed").AddComponent<Text>();
@@ -165,7 +165,7 @@ public class JobTests
 	[InlineData(1, 40, 40, true)]
 	[InlineData(2, 40, 0, true)]
 	[InlineData(1, 38, 38, false)]
-	public void J4_HitsAddToCarHealthWhenDamageIsOn(int damage, float impact, float health, bool bigHit)
+	public void HitsAddToCarHealthWhenDamageIsOn(int damage, float impact, float health, bool bigHit)
 	{
 		PlayerPrefs.SetInt("damage", damage);
 		PlayerLoop.RunFrame(0.02f);
@@ -194,7 +194,7 @@ public class JobTests
 	[InlineData(false, false, 1f)]
 	[InlineData(true, false, -1f)]
 	[InlineData(false, true, 1f)]
-	public void J5_StuckCarReversesTowardTheWaypointThenNavigatesAgain(bool waypointOnRight, bool survive, float steer)
+	public void StuckCarReversesTowardTheWaypointThenNavigatesAgain(bool waypointOnRight, bool survive, float steer)
 	{
 		AiCarControllerBangertest ai = Ai(1);
 		ai.survivebool = survive;
@@ -222,7 +222,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J6_FinishedAiCarBrakesToAStopWithNoPower()
+	public void FinishedAiCarBrakesToAStopWithNoPower()
 	{
 		Ai(1).finished = true;
 		Frames(2, 0.02f);
@@ -234,7 +234,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_SimplerCarCutsThrottleOnHardTurnsAndShowsItsSpeed()
+	public void SimplerCarCutsThrottleOnHardTurnsAndShowsItsSpeed()
 	{
 		TargetToSide(Simple, Simple.target, true);
 		Frames(2, 0.02f);
@@ -286,7 +286,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_PlayerCrossingShowsItsPlaceBehindTiedCarsFor4Seconds()
+	public void PlayerCrossingShowsItsPlaceBehindTiedCarsFor4Seconds()
 	{
 		Laps(2, 3, 3, 3, 3, 2);
 		Race.Cross(race.player, race.finish);
@@ -348,7 +348,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_LapCountsEachEntryToTheFinishLine()
+	public void LapCountsEachEntryToTheFinishLine()
 	{
 		Race.Cross(race.cars[0], race.finish);
 		Race.Cross(race.cars[0], Zone("caution").gameObject);
@@ -359,7 +359,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_TrackerMovesTheTargetOnWhileEnabled()
+	public void TrackerMovesTheTargetOnWhileEnabled()
 	{
 		WaypointProgressTrackerBanger tracker = race.cars[1].GetComponent<WaypointProgressTrackerBanger0712>();
 		PlayerLoop.RunFrame(0.02f);
@@ -374,7 +374,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_PlayerCarDrivesFromInputUntilFinished()
+	public void PlayerCarDrivesFromInputUntilFinished()
 	{
 		CarController car = race.player.GetComponent<CarController>();
 		Input.SetAxis("Horizontal", 0.5f);
@@ -388,7 +388,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_EngineNoteFollowsSpeedWhileEnabled()
+	public void EngineNoteFollowsSpeedWhileEnabled()
 	{
 		AudioController audio = race.player.GetComponent<AudioController>();
 		PlayerLoop.RunFrame(0.02f);
@@ -400,7 +400,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_StuckSimplerCarIsPutBackAtItsTarget()
+	public void StuckSimplerCarIsPutBackAtItsTarget()
 	{
 		Drive(race.simpleCar, 0);
 		Frames(6, 1);
@@ -408,7 +408,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_ARaceRunsToRaceOver()
+	public void ARaceRunsToRaceOver()
 	{
 		race = new Race(1);
 		for (int frame = 0; frame < 5000 && !race.Over; frame++)
